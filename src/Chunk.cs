@@ -68,8 +68,7 @@ namespace ChunkyViewer {
       m_header = new ChunkHeader(stream);
       if (m_header.Size > stream.BaseStream.Length - stream.BaseStream.Position)
         throw new EndOfStreamException("Chunk extends past the end of the file.");
-      string type = m_header.Type;
-      if (type != null && type == "FOLD") {
+      if (m_header.Type == "FOLD") {
         // Children are read until the position reaches the folder's declared end.
         long chunkEnd = stream.BaseStream.Position + m_header.Size;
         m_children = new ArrayList();
