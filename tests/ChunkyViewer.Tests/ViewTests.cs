@@ -7,7 +7,7 @@ using Xunit;
 
 namespace ChunkyViewer.Tests {
   /// <summary>
-  /// The jobs, through the main window as the program joins it.
+  /// Opening, inspecting and finding, through the main window.
   /// </summary>
   public class ViewTests {
     static TreeView Tree(ChunkyView view) {
